@@ -1,0 +1,158 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace PELLAVEL
+{
+    public class frmPLCcommunication : Form
+    {
+        private Label label2;
+        private Label label3;
+        private TextBox tbxPassword;
+        private DataGrid dataGrid1;
+        private Button btnMainmenu;
+        private Button btnClear;
+        private Button btnSend;
+        private Label label1;
+        private System.ComponentModel.IContainer components = null;
+
+        public frmPLCcommunication()
+        {
+            InitializeComponent();
+        }
+        private void frmPLCcommunication_Load(object sender, EventArgs e)
+        {
+            // The layout is drawn for a 480-wide screen; on a 240-wide screen it is passed to
+            // VGAtoQVGA.
+            if (Screen.PrimaryScreen.Bounds.Width == 240)
+            {
+                resolution.ScreenSize.VGAtoQVGA(this);
+            }
+            // This inverts the values present at load rather than assigning fixed ones.
+            this.MaximizeBox = !this.MaximizeBox;
+            this.MinimizeBox = !this.MinimizeBox;
+        }
+        private void btnMainmenu_Click(object sender, EventArgs e)
+        {
+            // A new menu is built on each press; this form is only hidden and stays alive.
+            Form frm = new frmMainMenu();
+            frm.Show();
+            this.Hide();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.label2 = new Label();
+            this.label3 = new Label();
+            this.tbxPassword = new TextBox();
+            this.dataGrid1 = new DataGrid();
+            this.btnMainmenu = new Button();
+            this.btnClear = new Button();
+            this.btnSend = new Button();
+            this.label1 = new Label();
+            this.SuspendLayout();
+            // 
+            // label2
+            // 
+            this.label2.Font = new Font("Tahoma", 15F, FontStyle.Regular);
+            this.label2.Location = new Point(12, 66);
+            this.label2.Name = "label2";
+            this.label2.Size = new Size(359, 34);
+            this.label2.Text = "User :";
+            // 
+            // label3
+            // 
+            this.label3.Font = new Font("Tahoma", 15F, FontStyle.Regular);
+            this.label3.Location = new Point(12, 100);
+            this.label3.Name = "label3";
+            this.label3.Size = new Size(117, 34);
+            this.label3.Text = "Sub-Tank :";
+            // 
+            // tbxPassword
+            // 
+            this.tbxPassword.Font = new Font("Tahoma", 20F, FontStyle.Regular);
+            this.tbxPassword.Location = new Point(120, 95);
+            this.tbxPassword.Name = "tbxPassword";
+            this.tbxPassword.Size = new Size(339, 39);
+            this.tbxPassword.TabIndex = 12;
+            // 
+            // dataGrid1
+            // 
+            this.dataGrid1.BackgroundColor = Color.FromArgb(128, 128, 128);
+            this.dataGrid1.Location = new Point(12, 140);
+            this.dataGrid1.Name = "dataGrid1";
+            this.dataGrid1.Size = new Size(447, 335);
+            this.dataGrid1.TabIndex = 13;
+            // 
+            // btnMainmenu
+            // 
+            this.btnMainmenu.Font = new Font("Tahoma", 11F, FontStyle.Regular);
+            this.btnMainmenu.Location = new Point(12, 505);
+            this.btnMainmenu.Name = "btnMainmenu";
+            this.btnMainmenu.Size = new Size(108, 48);
+            this.btnMainmenu.TabIndex = 24;
+            this.btnMainmenu.Text = "Main menu[F1]";
+            this.btnMainmenu.Click += new EventHandler(this.btnMainmenu_Click);
+            // 
+            // btnClear
+            // 
+            this.btnClear.Font = new Font("Tahoma", 11F, FontStyle.Regular);
+            this.btnClear.Location = new Point(143, 505);
+            this.btnClear.Name = "btnClear";
+            this.btnClear.Size = new Size(108, 48);
+            this.btnClear.TabIndex = 25;
+            this.btnClear.Text = "Clear[F2]";
+            // 
+            // btnSend
+            // 
+            this.btnSend.Font = new Font("Tahoma", 11F, FontStyle.Regular);
+            this.btnSend.Location = new Point(351, 505);
+            this.btnSend.Name = "btnSend";
+            this.btnSend.Size = new Size(108, 48);
+            this.btnSend.TabIndex = 26;
+            this.btnSend.Text = "Send[F4]";
+            // 
+            // label1
+            // 
+            this.label1.BackColor = Color.DarkBlue;
+            this.label1.Font = new Font("Tahoma", 30F, FontStyle.Regular);
+            this.label1.ForeColor = Color.White;
+            this.label1.Location = new Point(-3, 0);
+            this.label1.Name = "label1";
+            this.label1.Size = new Size(480, 61);
+            this.label1.Text = "PLC Communication";
+            this.label1.TextAlign = ContentAlignment.TopCenter;
+            // 
+            // frmPLCcommunication
+            // 
+            this.AutoScaleDimensions = new SizeF(96F, 96F);
+            this.AutoScaleMode = AutoScaleMode.Dpi;
+            this.AutoScroll = true;
+            this.BackColor = Color.Lavender;
+            this.ClientSize = new Size(480, 570);
+            this.ControlBox = false;
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.btnSend);
+            this.Controls.Add(this.btnClear);
+            this.Controls.Add(this.btnMainmenu);
+            this.Controls.Add(this.dataGrid1);
+            this.Controls.Add(this.tbxPassword);
+            this.Controls.Add(this.label3);
+            this.Controls.Add(this.label2);
+            this.FormBorderStyle = FormBorderStyle.None;
+            this.Name = "frmPLCcommunication";
+            this.Text = "                     ";
+            this.Load += new EventHandler(this.frmPLCcommunication_Load);
+            this.ResumeLayout(false);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+#region " Import "
+using System;
+#endregion
+
+namespace SCAN.lib
+{
+    #region " BtSysLib "
+    /// <summary>
+    /// BtSysLib
+    /// </summary>
+    class BtSysLib
+    {
+
+        #region " buzzerOn "
+        /// <summary>
+        /// buzzerOn
+        /// </summary>
+        /// <param name="period"></param>
+        /// <param name="count"></param>
+        static public void buzzerOn(UInt32 period, UInt32 count)
+        {
+            Bt.LibDef.BT_BUZZER_PARAM param_Buzzer = new Bt.LibDef.BT_BUZZER_PARAM();
+
+            param_Buzzer.dwOn = (UInt32)(period);
+            param_Buzzer.dwOff = (UInt32)(period);
+            param_Buzzer.dwCount = (UInt32)(count);
+            param_Buzzer.bTone = (Byte)(2);
+            param_Buzzer.bVolume = (Byte)(3);
+
+            Bt.SysLib.Device.btBuzzer((int)(1), param_Buzzer);
+        }
+        #endregion " buzzerOn "
+
+        #region " vibrateOn "
+        /// <summary>
+        /// vibrateOn
+        /// </summary>
+        /// <param name="period"></param>
+        /// <param name="count"></param>
+        static public void vibrateOn(UInt32 period, UInt32 count)
+        {
+            Bt.LibDef.BT_VIBRATOR_PARAM param_Vib = new Bt.LibDef.BT_VIBRATOR_PARAM();
+
+            param_Vib.dwOn = (UInt32)(period);
+            param_Vib.dwOff = (UInt32)(period);
+            param_Vib.dwCount = (UInt32)(count);
+
+            Bt.SysLib.Device.btVibrator((int)(1), param_Vib);
+        }
+        #endregion " vibrateOn "
+
+    }
+
+    #endregion " BtSysLib "
+}
