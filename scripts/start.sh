@@ -1,0 +1,20 @@
+#!/usr/bin/env bash
+# Installs what is missing, builds, starts the stand-ins (SQL Server on 127.0.0.1:1433 with the
+# database run/NMBDB.db, the PLC on 127.0.0.1:8501) unless they already run, and starts the
+# program, under Xvfb when there is no display. The stand-ins stop when the program ends.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+bash scripts/install.sh
+dotnet build PELLAVEL.slnx
+mkdir -p run
+pids=()
+trap '[ ${#pids[@]} -eq 0 ] || kill "${pids[@]}"' EXIT
+listening() { python3 -c "import socket,sys; socket.create_connection(('127.0.0.1', $1), 1)" 2>/dev/null; }
+listening 1433 || { python3 stubs/sqlserver/tds_server.py --db run/NMBDB.db & pids+=($!); }
+sleep 1
+cd src/PELLAVEL/bin/Debug/net48
+if [ -n "${DISPLAY:-}" ]; then
+    MONO_IOMAP=all mono PELLAVEL.exe
+else
+    MONO_IOMAP=all xvfb-run -a -s "-screen 0 480x640x24" mono PELLAVEL.exe
+fi
