@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Data.SqlClient;
 namespace PELLAVEL.Data.DataAccess
 {    
@@ -9,7 +10,7 @@ namespace PELLAVEL.Data.DataAccess
         public static Database Instant { get { return new Database(); } }
         public string getConnectionString()
         {
-            return "Data Source=203.0.113.10,1433;Initial Catalog=NMBDB;User Id=sa;Password=YOUR_PASSWORD;";
+            return ConfigurationManager.ConnectionStrings["NMBDB"].ConnectionString;
         }
     }
 }
