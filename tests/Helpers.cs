@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using PELLAVEL;
 using PELLAVEL.Data.DataAccess;
 
 namespace Tests
@@ -29,9 +30,37 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// The one shown form of that type, or null; the forms a screen leaves stay open, hidden.
+        /// </summary>
         public static T OpenForm<T>() where T : Form
         {
-            return Application.OpenForms.OfType<T>().SingleOrDefault();
+            return Application.OpenForms.OfType<T>().SingleOrDefault(form => form.Visible);
+        }
+
+        public static frmMainMenu LogIn(string user, string password)
+        {
+            frmLogin login = new frmLogin();
+            login.Show();
+            login.Controls["cbUserName"].Text = user;
+            login.Controls["tbxPassword"].Text = password;
+            ((Button)login.Controls["btnLogin"]).PerformClick();
+            return OpenForm<frmMainMenu>();
+        }
+
+        public static void Click(Form form, string button)
+        {
+            ((Button)form.Controls[button]).PerformClick();
+        }
+
+        /// <summary>
+        /// A key pressed while a control of the form has the focus, as the terminal's keypad sends it.
+        /// </summary>
+        public static void PressKey(Form form, Keys key)
+        {
+            Control focused = form.Controls[0];
+            Message message = Message.Create(focused.Handle, 0x0100, (IntPtr)key, IntPtr.Zero);
+            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(focused, new object[] { message });
         }
 
         public static void CloseForms()

@@ -18,16 +18,6 @@ namespace Tests
             Helpers.CloseForms();
         }
 
-        private static frmLogin LogIn(string user, string password)
-        {
-            frmLogin login = new frmLogin();
-            login.Show();
-            login.Controls["cbUserName"].Text = user;
-            login.Controls["tbxPassword"].Text = password;
-            ((Button)login.Controls["btnLogin"]).PerformClick();
-            return login;
-        }
-
         [Fact]
         public void UserList_ComesFromTheTable()
         {
@@ -41,7 +31,8 @@ namespace Tests
         [Fact]
         public void WrongPassword_ShowsTheErrorAndOpensNoMenu()
         {
-            frmLogin login = LogIn("alice", "pw2");
+            Helpers.LogIn("alice", "pw2");
+            frmLogin login = Helpers.OpenForm<frmLogin>();
 
             Assert.True(login.Controls["lblError"].Visible);
             Assert.Null(Helpers.OpenForm<frmMainMenu>());
@@ -51,9 +42,9 @@ namespace Tests
         [Fact]
         public void RightPassword_OpensTheMenuAndSetsTheUser()
         {
-            frmLogin login = LogIn(" alice ", " secret ");
+            Assert.NotNull(Helpers.LogIn(" alice ", " secret "));
 
-            Assert.NotNull(Helpers.OpenForm<frmMainMenu>());
+            frmLogin login = Application.OpenForms.OfType<frmLogin>().Single();
             Assert.False(login.Visible);
             Assert.Equal("alice", login.userName);
         }

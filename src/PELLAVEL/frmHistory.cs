@@ -24,6 +24,14 @@ namespace PELLAVEL
 
         private void btnMainmenu_Click(object sender, EventArgs e)
         {
+            Form frm = new frmMainMenu();
+            frm.Show();
+            this.Hide();
+        }
+
+        private void frmHistory_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.F1) btnMainmenu_Click(sender, e);
         }
 
         protected override void Dispose(bool disposing)
@@ -87,6 +95,7 @@ namespace PELLAVEL
             this.btnMainmenu.Size = new Size(108, 48);
             this.btnMainmenu.TabIndex = 26;
             this.btnMainmenu.Text = "Main menu[F1]";
+            this.btnMainmenu.Click += new EventHandler(this.btnMainmenu_Click);
             // 
             // frmHistory
             // 
@@ -102,6 +111,8 @@ namespace PELLAVEL
             this.Controls.Add(this.dataGrid1);
             this.Controls.Add(this.label2);
             this.FormBorderStyle = FormBorderStyle.None;
+            this.KeyPreview = true;
+            this.KeyDown += new KeyEventHandler(this.frmHistory_KeyDown);
             this.Name = "frmHistory";
             this.Text = "frmHistory";
             this.ResumeLayout(false);

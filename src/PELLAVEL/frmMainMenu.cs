@@ -62,6 +62,34 @@ namespace PELLAVEL
             this.Hide();
         }
 
+        private void btnHistory_Click(object sender, EventArgs e)
+        {
+            Form frm = new frmHistory();
+            frm.Show();
+            this.Hide();
+        }
+
+        private void btnSettings_Click(object sender, EventArgs e)
+        {
+            Form frm = new frmSettings();
+            frm.Show();
+            this.Hide();
+        }
+
+        /// <summary>
+        /// The keys named on the buttons do what the buttons do.
+        /// </summary>
+        private void frmMainMenu_KeyDown(object sender, KeyEventArgs e)
+        {
+            switch (e.KeyCode)
+            {
+                case Keys.F1: btnCommunication_Click(sender, e); break;
+                case Keys.F2: btnHistory_Click(sender, e); break;
+                case Keys.F3: btnSettings_Click(sender, e); break;
+                case Keys.F4: btnClosed_Click(sender, e); break;
+            }
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -98,6 +126,7 @@ namespace PELLAVEL
             this.btnHistory.Size = new Size(392, 81);
             this.btnHistory.TabIndex = 14;
             this.btnHistory.Text = "History[F2]";
+            this.btnHistory.Click += new EventHandler(this.btnHistory_Click);
             // 
             // btnClosed
             // 
@@ -117,6 +146,7 @@ namespace PELLAVEL
             this.btnSettings.Size = new Size(392, 81);
             this.btnSettings.TabIndex = 16;
             this.btnSettings.Text = "Settings[F3]";
+            this.btnSettings.Click += new EventHandler(this.btnSettings_Click);
             // 
             // label1
             // 
@@ -143,6 +173,8 @@ namespace PELLAVEL
             this.Controls.Add(this.btnHistory);
             this.Controls.Add(this.btnCommunication);
             this.FormBorderStyle = FormBorderStyle.None;
+            this.KeyPreview = true;
+            this.KeyDown += new KeyEventHandler(this.frmMainMenu_KeyDown);
             this.Name = "frmMainMenu";
             this.Text = "frmMainMenu";
             this.Load += new EventHandler(this.frmMainMenu_Load);

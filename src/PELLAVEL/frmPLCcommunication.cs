@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace PELLAVEL
@@ -19,6 +20,14 @@ namespace PELLAVEL
         public frmPLCcommunication()
         {
             InitializeComponent();
+            InitialDataControl();
+        }
+
+        private void InitialDataControl()
+        {
+            // The login form stays alive, hidden, behind the screens it opened.
+            frmLogin login = Application.OpenForms.OfType<frmLogin>().First();
+            this.label2.Text = "User : " + login.userName;
         }
         private void frmPLCcommunication_Load(object sender, EventArgs e)
         {
@@ -38,6 +47,14 @@ namespace PELLAVEL
             Form frm = new frmMainMenu();
             frm.Show();
             this.Hide();
+        }
+
+        private void frmPLCcommunication_KeyDown(object sender, KeyEventArgs e)
+        {
+            switch (e.KeyCode)
+            {
+                case Keys.F1: btnMainmenu_Click(sender, e); break;
+            }
         }
 
         protected override void Dispose(bool disposing)
@@ -149,6 +166,8 @@ namespace PELLAVEL
             this.Controls.Add(this.label3);
             this.Controls.Add(this.label2);
             this.FormBorderStyle = FormBorderStyle.None;
+            this.KeyPreview = true;
+            this.KeyDown += new KeyEventHandler(this.frmPLCcommunication_KeyDown);
             this.Name = "frmPLCcommunication";
             this.Text = "                     ";
             this.Load += new EventHandler(this.frmPLCcommunication_Load);

@@ -41,6 +41,18 @@ namespace PELLAVEL
 
         #region " Public Events "
 
+        private void btnMainmenu_Click(object sender, EventArgs e)
+        {
+            Form frm = new frmMainMenu();
+            frm.Show();
+            this.Hide();
+        }
+
+        private void frmSettings_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.F1) btnMainmenu_Click(sender, e);
+        }
+
         #endregion " Public Events "
 
         #endregion " Customize Code "
@@ -151,6 +163,7 @@ namespace PELLAVEL
             this.back_text2 = new System.Windows.Forms.TextBox();
             this.label6 = new System.Windows.Forms.Label();
             this.iptext2 = new System.Windows.Forms.TextBox();
+            this.btnMainmenu = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // label1
@@ -388,6 +401,16 @@ namespace PELLAVEL
             this.iptext2.TabIndex = 148;
             this.iptext2.Text = "168";
             // 
+            // btnMainmenu
+            // 
+            this.btnMainmenu.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Regular);
+            this.btnMainmenu.Location = new System.Drawing.Point(12, 485);
+            this.btnMainmenu.Name = "btnMainmenu";
+            this.btnMainmenu.Size = new System.Drawing.Size(108, 48);
+            this.btnMainmenu.TabIndex = 149;
+            this.btnMainmenu.Text = "Main menu[F1]";
+            this.btnMainmenu.Click += new System.EventHandler(this.btnMainmenu_Click);
+            // 
             // frmSettings
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
@@ -396,6 +419,7 @@ namespace PELLAVEL
             this.BackColor = System.Drawing.Color.Lavender;
             this.ClientSize = new System.Drawing.Size(478, 545);
             this.ControlBox = false;
+            this.Controls.Add(this.btnMainmenu);
             this.Controls.Add(this.iptext2);
             this.Controls.Add(this.label6);
             this.Controls.Add(this.dm_text);
@@ -419,6 +443,8 @@ namespace PELLAVEL
             this.Controls.Add(this.back_text2);
             this.Controls.Add(this.label1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.KeyPreview = true;
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.frmSettings_KeyDown);
             this.Name = "frmSettings";
             this.Text = "frmSettings";
             this.Load += new System.EventHandler(frmSettings_Load);
@@ -447,6 +473,7 @@ namespace PELLAVEL
         internal System.Windows.Forms.TextBox back_text2;
         internal System.Windows.Forms.Label label6;
         internal System.Windows.Forms.TextBox iptext2;
+        private System.Windows.Forms.Button btnMainmenu;
         #endregion
     }
     #endregion
