@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 using PELLAVEL.Properties;
 
@@ -6,6 +7,10 @@ namespace PELLAVEL
 {
     static class Program
     {
+        /// <summary>
+        /// The folder of PELLAVEL.exe, found as LogWriter finds it: the program's files lie beside it.
+        /// </summary>
+        internal static readonly string AppFolder = Path.GetDirectoryName(typeof(Program).Assembly.GetModules()[0].FullyQualifiedName);
 
         [MTAThread]
         static void Main()

@@ -1,7 +1,10 @@
 #region "Import"
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
+using CsvReadWrite;
 #endregion
 
 namespace PELLAVEL
@@ -16,6 +19,11 @@ namespace PELLAVEL
 
         #region " Private Variables "
 
+        /// <summary>
+        /// One row: illumination, small size QR/DM, terminator, the four Host IP parts, Port, DM.
+        /// </summary>
+        private static readonly string SettingsPath = Path.Combine(Program.AppFolder, "settings.csv");
+
         #endregion " Private Variables "
 
         #region " Public Variables "
@@ -27,6 +35,41 @@ namespace PELLAVEL
         #endregion " Private Functions "
 
         #region " Public Functions "
+
+        /// <summary>
+        /// Fills the controls from settings.csv; with no file the designer's values stand.
+        /// </summary>
+        internal void LoadSettings()
+        {
+            if (!File.Exists(SettingsPath)) return;
+            using (CsvReader reader = new CsvReader(SettingsPath))
+            {
+                List<string> row = reader.ReadRow();
+                this.light_combo.Checked = bool.Parse(row[0]);
+                this.small_combo.Checked = bool.Parse(row[1]);
+                this.ComboBox1.Text = row[2];
+                this.iptext1.Text = row[3];
+                this.iptext2.Text = row[4];
+                this.iptext3.Text = row[5];
+                this.iptext4.Text = row[6];
+                this.port_text.Text = row[7];
+                this.dm_text.Text = row[8];
+            }
+        }
+
+        /// <summary>
+        /// Writes the controls' values to settings.csv.
+        /// </summary>
+        internal void SaveSettings()
+        {
+            using (CsvWriter writer = new CsvWriter(SettingsPath))
+            {
+                writer.WriteRow(new List<string> {
+                    this.light_combo.Checked.ToString(), this.small_combo.Checked.ToString(), this.ComboBox1.Text,
+                    this.iptext1.Text, this.iptext2.Text, this.iptext3.Text, this.iptext4.Text,
+                    this.port_text.Text, this.dm_text.Text });
+            }
+        }
 
         /// <summary>
         /// frmSettings
@@ -43,6 +86,7 @@ namespace PELLAVEL
 
         private void btnMainmenu_Click(object sender, EventArgs e)
         {
+            SaveSettings();
             Form frm = new frmMainMenu();
             frm.Show();
             this.Hide();
@@ -73,6 +117,7 @@ namespace PELLAVEL
 
                 #region " Control Binding "
 
+                LoadSettings();
                 #endregion " Control Binding "
 
             }
