@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -33,6 +34,14 @@ namespace Tests
         /// <summary>
         /// The one shown form of that type, or null; the forms a screen leaves stay open, hidden.
         /// </summary>
+        /// <summary>
+        /// Settings that point the PLC screen at 127.0.0.1.
+        /// </summary>
+        public static void WriteSettings(int port, string dm)
+        {
+            File.WriteAllText(Path.Combine(Program.AppFolder, "settings.csv"), "False,False,CR,127,0,0,1," + port + "," + dm + "\r\n");
+        }
+
         public static T OpenForm<T>() where T : Form
         {
             return Application.OpenForms.OfType<T>().SingleOrDefault(form => form.Visible);

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 
 namespace PELLAVEL
@@ -20,6 +21,15 @@ namespace PELLAVEL
         public frmHistory()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The sends of one day: History/yyyyMMdd.csv beside PELLAVEL.exe, rows of Time, User,
+        /// Sub-Tank, Result.
+        /// </summary>
+        internal static string HistoryPath(DateTime day)
+        {
+            return Path.Combine(Path.Combine(Program.AppFolder, "History"), day.ToString("yyyyMMdd") + ".csv");
         }
 
         private void btnMainmenu_Click(object sender, EventArgs e)

@@ -1,7 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
 using System.Windows.Forms;
+using CsvReadWrite;
 
 namespace PELLAVEL
 {
@@ -16,6 +22,9 @@ namespace PELLAVEL
         private Button btnSend;
         private Label label1;
         private System.ComponentModel.IContainer components = null;
+        private const int PLC_TIMEOUT = 3000;
+        private String userName;
+        private DataTable sends = new DataTable();
 
         public frmPLCcommunication()
         {
@@ -27,7 +36,104 @@ namespace PELLAVEL
         {
             // The login form stays alive, hidden, behind the screens it opened.
             frmLogin login = Application.OpenForms.OfType<frmLogin>().First();
-            this.label2.Text = "User : " + login.userName;
+            userName = login.userName;
+            this.label2.Text = "User : " + userName;
+
+            sends.Columns.Add("Time");
+            sends.Columns.Add("Sub-Tank");
+            sends.Columns.Add("Result");
+            this.dataGrid1.DataSource = sends;
+        }
+
+        /// <summary>
+        /// Writes the text into the PLC's data memory from the DM of the settings with one
+        /// upper-link command, "WRS DM<DM>.H <n> <w1> ... <wn>" and CR: two ASCII characters to a
+        /// 16-bit word, the first in the high byte. Gives the PLC's reply (OK, or an error code
+        /// such as E1), or the message of the error that stopped the exchange.
+        /// </summary>
+        private string SendToPlc(string text)
+        {
+            frmSettings settings = new frmSettings();
+            settings.LoadSettings();
+            string host = settings.iptext1.Text + "." + settings.iptext2.Text + "." + settings.iptext3.Text + "." + settings.iptext4.Text;
+
+            byte[] chars = Encoding.ASCII.GetBytes(text);
+            StringBuilder command = new StringBuilder("WRS DM" + settings.dm_text.Text + ".H " + (chars.Length + 1) / 2);
+            for (int i = 0; i < chars.Length; i += 2)
+            {
+                command.Append(" " + (chars[i] << 8 | (i + 1 < chars.Length ? chars[i + 1] : 0)).ToString("X4"));
+            }
+            command.Append("\r");
+
+            try
+            {
+                using (TcpClient client = new TcpClient())
+                {
+                    IAsyncResult connecting = client.BeginConnect(host, int.Parse(settings.port_text.Text), null, null);
+                    if (!connecting.AsyncWaitHandle.WaitOne(PLC_TIMEOUT))
+                    {
+                        return "Connection to " + host + " timed out";
+                    }
+                    client.EndConnect(connecting);
+                    client.ReceiveTimeout = PLC_TIMEOUT;
+                    NetworkStream stream = client.GetStream();
+                    byte[] request = Encoding.ASCII.GetBytes(command.ToString());
+                    stream.Write(request, 0, request.Length);
+
+                    StringBuilder reply = new StringBuilder();
+                    int b;
+                    while ((b = stream.ReadByte()) != -1 && b != '\r' && b != '\n')
+                    {
+                        reply.Append((char)b);
+                    }
+                    return reply.ToString();
+                }
+            }
+            catch (Exception ex)
+            {
+                return ex.Message;
+            }
+            finally
+            {
+                settings.Dispose();
+            }
+        }
+
+        private void btnSend_Click(object sender, EventArgs e)
+        {
+            string subTank = this.tbxPassword.Text.Trim();
+            if (subTank == String.Empty)
+            {
+                MessageBox.Show("Please Input Sub-Tank");
+                return;
+            }
+            string result = SendToPlc(subTank);
+            DateTime now = DateTime.Now;
+            string time = now.ToString("HH:mm:ss");
+            sends.Rows.Add(time, subTank, result);
+
+            // CsvWriter always starts a new file, so the day's rows are read and written again.
+            string path = frmHistory.HistoryPath(now);
+            List<List<string>> rows = new List<List<string>>();
+            if (File.Exists(path))
+            {
+                using (CsvReader reader = new CsvReader(path))
+                {
+                    rows = reader.ReadToEnd();
+                }
+            }
+            rows.Add(new List<string> { time, userName, subTank, result });
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (CsvWriter writer = new CsvWriter(path))
+            {
+                writer.Write(rows);
+            }
+        }
+
+        private void btnClear_Click(object sender, EventArgs e)
+        {
+            this.tbxPassword.Text = String.Empty;
+            sends.Rows.Clear();
         }
         private void frmPLCcommunication_Load(object sender, EventArgs e)
         {
@@ -54,6 +160,8 @@ namespace PELLAVEL
             switch (e.KeyCode)
             {
                 case Keys.F1: btnMainmenu_Click(sender, e); break;
+                case Keys.F2: btnClear_Click(sender, e); break;
+                case Keys.F4: btnSend_Click(sender, e); break;
             }
         }
 
@@ -128,6 +236,7 @@ namespace PELLAVEL
             this.btnClear.Size = new Size(108, 48);
             this.btnClear.TabIndex = 25;
             this.btnClear.Text = "Clear[F2]";
+            this.btnClear.Click += new EventHandler(this.btnClear_Click);
             // 
             // btnSend
             // 
@@ -137,6 +246,7 @@ namespace PELLAVEL
             this.btnSend.Size = new Size(108, 48);
             this.btnSend.TabIndex = 26;
             this.btnSend.Text = "Send[F4]";
+            this.btnSend.Click += new EventHandler(this.btnSend_Click);
             // 
             // label1
             // 
