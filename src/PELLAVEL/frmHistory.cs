@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
+using CsvReadWrite;
 
 namespace PELLAVEL
 {
@@ -21,6 +25,43 @@ namespace PELLAVEL
         public frmHistory()
         {
             InitializeComponent();
+            InitialDataControl();
+        }
+
+        private void InitialDataControl()
+        {
+            ShowHistory();
+        }
+
+        /// <summary>
+        /// Lists the sends of the date picked; a date with no file gives an empty list.
+        /// </summary>
+        private void ShowHistory()
+        {
+            DataTable history = new DataTable();
+            history.Columns.Add("Time");
+            history.Columns.Add("User");
+            history.Columns.Add("Sub-Tank");
+            history.Columns.Add("Result");
+
+            string path = HistoryPath(this.dateTimePicker1.Value);
+            if (File.Exists(path))
+            {
+                using (CsvReader reader = new CsvReader(path))
+                {
+                    // CsvReader splits at every comma, so a Result holding one comes back in pieces.
+                    foreach (List<string> row in reader.ReadToEnd())
+                    {
+                        history.Rows.Add(row[0], row[1], row[2], String.Join(",", row.Skip(3)));
+                    }
+                }
+            }
+            this.dataGrid1.DataSource = history;
+        }
+
+        private void dateTimePicker1_ValueChanged(object sender, EventArgs e)
+        {
+            ShowHistory();
         }
 
         /// <summary>
@@ -85,6 +126,7 @@ namespace PELLAVEL
             this.dateTimePicker1.Name = "dateTimePicker1";
             this.dateTimePicker1.Size = new Size(350, 48);
             this.dateTimePicker1.TabIndex = 22;
+            this.dateTimePicker1.ValueChanged += new EventHandler(this.dateTimePicker1_ValueChanged);
             // 
             // label1
             // 
