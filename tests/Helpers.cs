@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
@@ -78,6 +79,28 @@ namespace Tests
             {
                 form.Dispose();
             }
+        }
+
+        /// <summary>
+        /// Runs the action, pressing OK on each message box it shows; gives the boxes' texts.
+        /// </summary>
+        public static string[] ConfirmingMessageBoxes(Action action)
+        {
+            List<string> texts = new List<string>();
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToArray())
+                    {
+                        texts.Add((string)Field(box, "msgbox_text"));
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return texts.ToArray();
         }
 
         public static object Field(object owner, string name)
