@@ -4,7 +4,9 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using PELLAVEL;
 using PELLAVEL.Data.DataAccess;
 
@@ -82,24 +84,30 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs the action, pressing OK on each message box it shows; gives the boxes' texts.
+        /// Runs the action, pressing OK on each message box it shows; gives the boxes' texts. The
+        /// action runs on a thread of its own, whose message queue no earlier Application.Exit ended.
         /// </summary>
         public static string[] ConfirmingMessageBoxes(Action action)
         {
             List<string> texts = new List<string>();
-            using (Timer timer = new Timer { Interval = 50 })
+            Thread thread = new Thread(() =>
             {
-                timer.Tick += delegate
+                using (Timer timer = new Timer { Interval = 50 })
                 {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToArray())
+                    timer.Tick += delegate
                     {
-                        texts.Add((string)Field(box, "msgbox_text"));
-                        box.Close();
-                    }
-                };
-                timer.Start();
-                action();
-            }
+                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToArray())
+                        {
+                            texts.Add((string)Field(box, "msgbox_text"));
+                            box.Close();
+                        }
+                    };
+                    timer.Start();
+                    action();
+                }
+            });
+            thread.Start();
+            thread.Join();
             return texts.ToArray();
         }
 

@@ -29,6 +29,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AMissingUserOrPassword_IsAskedFor_AndOpensNoMenu()
+        {
+            string[] boxes = Helpers.ConfirmingMessageBoxes(() =>
+            {
+                Helpers.LogIn("", "secret");
+                Helpers.LogIn("alice", "   ");
+            });
+
+            Assert.Equal(new[] { "Please Select Username", "Please Input Password" }, boxes);
+            Assert.Null(Helpers.OpenForm<frmMainMenu>());
+        }
+
+        [Fact]
         public void WrongPassword_ShowsTheErrorAndOpensNoMenu()
         {
             Helpers.LogIn("alice", "pw2");

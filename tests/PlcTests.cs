@@ -95,6 +95,25 @@ namespace Tests
         }
 
         [Fact]
+        public void ABlankSubTank_IsAskedFor_AndNotSent()
+        {
+            using (FakePlc plc = new FakePlc("OK"))
+            {
+                frmPLCcommunication form = null;
+                string[] boxes = Helpers.ConfirmingMessageBoxes(() =>
+                {
+                    form = OpenPlc(plc.Port);
+                    form.Controls["tbxPassword"].Text = "  ";
+                    Helpers.Click(form, "btnSend");
+                });
+
+                Assert.Equal(new[] { "Please Input Sub-Tank" }, boxes);
+                Assert.Empty(plc.Commands);
+                Assert.Empty(Sends(form));
+            }
+        }
+
+        [Fact]
         public void AnErrorReply_IsListedAsSuch()
         {
             using (FakePlc plc = new FakePlc("E1"))
