@@ -20,5 +20,5 @@ cd src/PELLAVEL/bin/Debug/net48
 if [ -n "${DISPLAY:-}" ]; then
     MONO_IOMAP=all mono PELLAVEL.exe
 else
-    MONO_IOMAP=all xvfb-run -a -s "-screen 0 480x640x24" mono PELLAVEL.exe
+    MONO_IOMAP=all xvfb-run -a -s "-screen 0 1024x768x24" mono PELLAVEL.exe
 fi
