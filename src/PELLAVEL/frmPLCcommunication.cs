@@ -47,7 +47,7 @@ namespace PELLAVEL
 
         /// <summary>
         /// Writes the text into the PLC's data memory from the DM of the settings with one
-        /// upper-link command, "WRS DM<DM>.H <n> <w1> ... <wn>" and CR: two ASCII characters to a
+        /// upper-link command, "WRS DM{DM}.H {n} {w1} ... {wn}" and CR: two ASCII characters to a
         /// 16-bit word, the first in the high byte. Gives the PLC's reply (OK, or an error code
         /// such as E1), or the message of the error that stopped the exchange.
         /// </summary>
