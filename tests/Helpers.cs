@@ -35,9 +35,6 @@ namespace Tests
         }
 
         /// <summary>
-        /// The one shown form of that type, or null; the forms a screen leaves stay open, hidden.
-        /// </summary>
-        /// <summary>
         /// Settings that point the PLC screen at 127.0.0.1.
         /// </summary>
         public static void WriteSettings(int port, string dm)
@@ -45,6 +42,9 @@ namespace Tests
             File.WriteAllText(Path.Combine(Program.AppFolder, "settings.csv"), "False,False,CR,127,0,0,1," + port + "," + dm + "\r\n");
         }
 
+        /// <summary>
+        /// The one shown form of that type, or null; the forms a screen leaves stay open, hidden.
+        /// </summary>
         public static T OpenForm<T>() where T : Form
         {
             return Application.OpenForms.OfType<T>().SingleOrDefault(form => form.Visible);
