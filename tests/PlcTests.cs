@@ -91,6 +91,7 @@ namespace Tests
 
                 Assert.Equal(new[] { "WRS DM100.H 2 4142 3100\r", "WRS DM100.H 2 4142 3132\r" }, plc.Commands);
                 Assert.Equal(new[] { "AB1|OK", "AB12|OK" }, Sends(form));
+                Assert.True(form.Controls["tbxPassword"].Focused);
             }
         }
 
@@ -110,6 +111,7 @@ namespace Tests
                 Assert.Equal(new[] { "Please Input Sub-Tank" }, boxes);
                 Assert.Empty(plc.Commands);
                 Assert.Empty(Sends(form));
+                Assert.True(form.Controls["tbxPassword"].Focused);
             }
         }
 

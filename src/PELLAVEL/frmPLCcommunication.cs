@@ -105,12 +105,14 @@ namespace PELLAVEL
             if (subTank == String.Empty)
             {
                 MessageBox.Show("Please Input Sub-Tank");
+                this.tbxPassword.Focus();
                 return;
             }
             string result = SendToPlc(subTank);
             DateTime now = DateTime.Now;
             string time = now.ToString("HH:mm:ss");
             sends.Rows.Add(time, subTank, result);
+            this.tbxPassword.Focus();
 
             // CsvWriter always starts a new file, so the day's rows are read and written again.
             string path = frmHistory.HistoryPath(now);
