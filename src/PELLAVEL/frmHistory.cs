@@ -25,11 +25,6 @@ namespace PELLAVEL
         public frmHistory()
         {
             InitializeComponent();
-            InitialDataControl();
-        }
-
-        private void InitialDataControl()
-        {
             ShowHistory();
         }
 
