@@ -9,7 +9,6 @@ data=$(mktemp -d)
 python3 stubs/sqlserver/tds_server.py --db "$data/NMBDB.db" &
 server=$!
 trap 'kill $server 2>/dev/null; rm -rf "$data"' EXIT
-sleep 1
 for _ in $(seq 50); do
     kill -0 $server 2>/dev/null || { echo "the SQL Server stand-in did not start (is 127.0.0.1:1433 taken?)" >&2; exit 1; }
     python3 -c "import socket; socket.create_connection(('127.0.0.1', 1433), 1)" 2>/dev/null && break
