@@ -43,7 +43,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// The one shown form of that type, or null; the forms a screen leaves stay open, hidden.
+        /// The one shown form of that type, or null; the login form stays open, hidden.
         /// </summary>
         public static T OpenForm<T>() where T : Form
         {

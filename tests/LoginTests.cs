@@ -25,6 +25,7 @@ namespace Tests
             {
                 ComboBox users = (ComboBox)login.Controls["cbUserName"];
                 Assert.Equal(new[] { "alice", "bob" }, users.Items.Cast<string>());
+                Assert.Equal('*', ((TextBox)login.Controls["tbxPassword"]).PasswordChar);
             }
         }
 

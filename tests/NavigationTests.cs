@@ -33,19 +33,20 @@ namespace Tests
 
             Helpers.Click(menu, button);
             Form opened = Shown(screen);
-            Assert.False(menu.Visible);
+            Assert.True(menu.IsDisposed);
 
             Helpers.Click(opened, "btnMainmenu");
             menu = Helpers.OpenForm<frmMainMenu>();
-            Assert.False(opened.Visible);
+            Assert.True(opened.IsDisposed);
 
             Helpers.PressKey(menu, key);
             opened = Shown(screen);
-            Assert.False(menu.Visible);
+            Assert.True(menu.IsDisposed);
 
             Helpers.PressKey(opened, Keys.F1);
             Assert.NotNull(Helpers.OpenForm<frmMainMenu>());
-            Assert.False(opened.Visible);
+            Assert.True(opened.IsDisposed);
+            Assert.Equal(2, Application.OpenForms.Count);
         }
 
         [Fact]

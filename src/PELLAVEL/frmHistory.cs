@@ -72,7 +72,7 @@ namespace PELLAVEL
         {
             Form frm = new frmMainMenu();
             frm.Show();
-            this.Hide();
+            this.Close();
         }
 
         private void frmHistory_KeyDown(object sender, KeyEventArgs e)

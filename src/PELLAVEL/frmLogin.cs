@@ -110,6 +110,7 @@ namespace PELLAVEL
             this.tbxPassword.Font = new System.Drawing.Font("Tahoma", 35F, System.Drawing.FontStyle.Regular);
             this.tbxPassword.Location = new System.Drawing.Point(20, 271);
             this.tbxPassword.Name = "tbxPassword";
+            this.tbxPassword.PasswordChar = '*';
             this.tbxPassword.Size = new System.Drawing.Size(434, 63);
             this.tbxPassword.TabIndex = 11;
             // 

@@ -52,28 +52,27 @@ namespace PELLAVEL
         }
 
         /// <summary>
-        /// Each press builds a new communication form; the menu is hidden, not closed, so it stays
-        /// in memory.
+        /// Each press builds a new communication form and closes the menu.
         /// </summary>
         private void btnCommunication_Click(object sender, EventArgs e)
         {
             Form frm = new frmPLCcommunication();
             frm.Show();
-            this.Hide();
+            this.Close();
         }
 
         private void btnHistory_Click(object sender, EventArgs e)
         {
             Form frm = new frmHistory();
             frm.Show();
-            this.Hide();
+            this.Close();
         }
 
         private void btnSettings_Click(object sender, EventArgs e)
         {
             Form frm = new frmSettings();
             frm.Show();
-            this.Hide();
+            this.Close();
         }
 
         /// <summary>

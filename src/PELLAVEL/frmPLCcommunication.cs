@@ -151,10 +151,10 @@ namespace PELLAVEL
         }
         private void btnMainmenu_Click(object sender, EventArgs e)
         {
-            // A new menu is built on each press; this form is only hidden and stays alive.
+            // A new menu is built on each press, and this form is closed.
             Form frm = new frmMainMenu();
             frm.Show();
-            this.Hide();
+            this.Close();
         }
 
         private void frmPLCcommunication_KeyDown(object sender, KeyEventArgs e)

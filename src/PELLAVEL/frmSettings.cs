@@ -89,7 +89,7 @@ namespace PELLAVEL
             SaveSettings();
             Form frm = new frmMainMenu();
             frm.Show();
-            this.Hide();
+            this.Close();
         }
 
         private void frmSettings_KeyDown(object sender, KeyEventArgs e)
