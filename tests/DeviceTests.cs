@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("log.txt")]
     public class DeviceTests
     {
         [Fact]
@@ -28,6 +29,25 @@ namespace Tests
             }
 
             Assert.Equal(new[] { "4901234567894", "LOT-42" }, reads);
+        }
+
+        [Fact]
+        public void AReadWhoseHandlerFails_IsLogged_AndTheScannerIsRestarted()
+        {
+            ScanEventHandler onScan = read => { throw new InvalidOperationException("handler failed on " + read); };
+            BtScanLib scanner = BtScanLib.getInstance();
+            scanner.OnScan += onScan;
+            try
+            {
+                Bt.ScanLib.Control.Trigger("4901234567894", 1);
+            }
+            finally
+            {
+                scanner.OnScan -= onScan;
+            }
+
+            Assert.Contains("handler failed on 4901234567894", File.ReadAllText(Path.Combine(PELLAVEL.Program.AppFolder, "log.txt")));
+            Assert.Equal(0, Bt.ScanLib.Control.btScanGetResultCount());
         }
 
         [Fact]

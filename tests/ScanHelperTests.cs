@@ -14,6 +14,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("log.txt")]
     public class ScanHelperTests
     {
         [Fact]
@@ -38,6 +39,8 @@ namespace Tests
         {
             Assert.Equal(new[] { "1", "22" }, Utils.regexPattern("ID=1; id=22; id=x", @"id=(\d+)"));
             Assert.Empty(Utils.regexPattern("id=1", @"id=\d+"));
+            Assert.Equal(new[] { "a", "a" }, Utils.regexPattern("abcabc", "(a)(b)(c)"));
+            Assert.Equal(600, Utils.regexPattern(String.Concat(Enumerable.Repeat("id=1;", 600)), @"id=(\d)").Count);
             Assert.Equal("\"{0}\",\"{1}\",\"{2}\"", Utils.getCsvFormatString(3));
             Assert.Equal("", Utils.getCsvFormatString(0));
         }

@@ -9,6 +9,7 @@ namespace SCAN.lib
     class BtCommLib
     {
         private const int COMM_OK = 0;
+        private const int COMM_ERROR = -1;
         private const int COMM_FLAG_ENABLE = 1;
         private const int COMM_FLAG_DISABLE = 0;
         private const uint USB_FUNCTION_VIRTUAL_COM = 3;
@@ -178,11 +179,13 @@ namespace SCAN.lib
             try
             {
                 // The log path is passed as a StringBuilder for the native call; exceptions return
-                // 0, which equals COMM_OK.
+                // COMM_ERROR.
                 iRet = KProtocol.btCommListen(COMM_TIMEOUT, COMM_PORT, new StringBuilder(logFile));
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                logger.Log(e.ToString());
+                iRet = COMM_ERROR;
             }
 
             return iRet;
@@ -195,7 +198,7 @@ namespace SCAN.lib
 
             try
             {
-                // Returns the native code; an exception returns 0, which equals COMM_OK.
+                // Returns the native code; an exception returns COMM_ERROR.
                 iRet = KProtocol.btCommConnect(timeout, COMM_PORT);
                 if (COMM_OK != iRet)
                 {
@@ -207,6 +210,7 @@ namespace SCAN.lib
             catch (System.Exception e)
             {
                 logger.Log(e.ToString());
+                iRet = COMM_ERROR;
             }
 
             return iRet;
@@ -229,6 +233,7 @@ namespace SCAN.lib
             catch (System.Exception e)
             {
                 logger.Log(e.ToString());
+                iRet = COMM_ERROR;
             }
 
             return iRet;
@@ -348,8 +353,10 @@ namespace SCAN.lib
                 sp.Close();
 
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                sp.Close();
+                System.Windows.Forms.MessageBox.Show(e.Message, "Error");
             }
 
         }

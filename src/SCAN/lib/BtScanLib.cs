@@ -133,6 +133,7 @@ namespace SCAN.lib
                 if (0 >= i_BtScanGetResultCount)
                 {
                     logs = "btScanGetResultCount error ret[" + i_BtScanGetResultCount + "]";
+                    logger.Log(logs);
                 }
                 else
                 {
@@ -147,6 +148,7 @@ namespace SCAN.lib
                         if (0 >= i_dtsz_BtScanGetString)
                         {
                             logs = "btScanGetDataSize error ret[" + i_dtsz_BtScanGetString + "]";
+                            logger.Log(logs);
                             break;
                         }
 
@@ -161,6 +163,7 @@ namespace SCAN.lib
                         if (BT_SCAN_OK != ret)
                         {
                             logs = "btScanGetData error ret[" + ret + "]";
+                            logger.Log(logs);
                             break;
 
                         }
@@ -179,6 +182,7 @@ namespace SCAN.lib
                             if (BT_SCAN_OK != ret)
                             {
                                 logs = "btScanGetOCRData error";
+                                logger.Log(logs);
 
                                 // Release memory secured for image data
                                 DeleteObject(image_data.bitmap);
@@ -258,8 +262,11 @@ namespace SCAN.lib
             catch(System.MissingMethodException)
             {
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                logger.Log(e.ToString());
+                Disable();
+                Enable();
             }
 
             #endregion
@@ -296,6 +303,7 @@ namespace SCAN.lib
                 if (0 >= nScanDataBuff)
                 {
                     logs = "btScanGetStringSize error ret[" + nScanDataBuff + "]";
+                    logger.Log(logs);
                 }
                 else
                 {
@@ -308,6 +316,7 @@ namespace SCAN.lib
                     if (BT_SCAN_OK != ret)
                     {
                         logs = "btScanGetString error ret[" + ret + "]";
+                        logger.Log(logs);
                     }
                     else
                     {

@@ -86,15 +86,14 @@ namespace SCAN.lib
             List<string> list = new List<string>();
 
             MatchCollection mc = Regex.Matches(input, pattern, RegexOptions.IgnoreCase);
-            // Each match copies all its groups starting at index n, and n advances by 2, so this
-            // assumes one capture group per match; more groups would overwrite the next match's
-            // entries.
-            Object[] objArray = new Object[32 * 32];
+            // Each match puts its whole match at index n and its group 1, if the pattern has one,
+            // at n + 1; n advances by 2, so there are two slots for each match.
+            Object[] objArray = new Object[2 * mc.Count];
             int n = 0;
             foreach( Match match in mc)
             {
-                // With 32*32 slots, more than 512 matches overflow the array and CopyTo throws.
-                match.Groups.CopyTo(objArray, n);
+                objArray[n] = match.Groups[0];
+                if (match.Groups.Count > 1) objArray[n + 1] = match.Groups[1];
                 n += 2;
             }
             // Odd slots hold group 1 of each match, as slot 0, 2, 4 hold the whole match. The loop
