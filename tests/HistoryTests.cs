@@ -36,7 +36,7 @@ namespace Tests
             Helpers.WriteSettings(1, "100");
             Helpers.PressKey(Helpers.LogIn("alice", "secret"), Keys.F1);
             frmPLCcommunication plc = Helpers.OpenForm<frmPLCcommunication>();
-            plc.Controls["tbxPassword"].Text = "ST-1";
+            plc.Controls["tbxPassword"].Text = "ST-1,A";
             Helpers.Click(plc, "btnSend");
             plc.Controls["tbxPassword"].Text = "ST-2";
             Helpers.Click(plc, "btnSend");
@@ -45,7 +45,7 @@ namespace Tests
             Helpers.PressKey(Helpers.OpenForm<frmMainMenu>(), Keys.F2);
 
             string[] rows = Rows(Helpers.OpenForm<frmHistory>());
-            Assert.Equal(new[] { "alice|ST-1", "alice|ST-2" }, rows.Select(row => string.Join("|", row.Split('|').Skip(1).Take(2))));
+            Assert.Equal(new[] { "alice|ST-1,A", "alice|ST-2" }, rows.Select(row => string.Join("|", row.Split('|').Skip(1).Take(2))));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.IO;
+using System.Text.RegularExpressions;
 
 
 namespace CsvReadWrite
@@ -189,10 +190,10 @@ namespace CsvReadWrite
             foreach (T col in row)
             {
 
-                string s = col.ToString();
+                string s = col == null ? String.Empty : col.ToString();
 
                 // 各列の文字列中に、セパレータ文字やクォート文字が含まれる場合には対処する
-                if (s.Contains(this.NewLine) || s.Contains(",") || s.Contains("\""))
+                if (s.Contains(this.NewLine) || s.Contains("\r") || s.Contains("\n") || s.Contains(",") || s.Contains("\""))
                 {
 
                     // 各列の文字列中に、文字列中クォート文字があった場合は クォートを重複させる
@@ -271,9 +272,9 @@ namespace CsvReadWrite
             do
             {
 
-                // If the stream is already at its end, Read returns 0 and the fresh buffer's '\0'
-                // is appended, so the length check below returns null.
-                sr.Read(wcs, 0, 1);
+                // If the stream is already at its end, Read returns 0 and nothing is appended, so
+                // the length check below returns null.
+                if (sr.Read(wcs, 0, 1) == 0) break;
                 builder.Append(wcs);
 
                 // 抽出対象の文字列確認用
@@ -285,9 +286,10 @@ namespace CsvReadWrite
                 if (!delimiter.StartsWith(sb_test.ToString()))
                 {
 
-                    // The character that broke a partial match is not retried as a new start, so
-                    // with "\r\n" the input "\r\r\n" is not seen as a delimiter.
-                    sb_test = new StringBuilder();
+                    // The characters that broke a partial match are dropped from its front until
+                    // the rest starts the delimiter again, so with "\r\n" the input "\r\r\n" ends
+                    // at its "\r\n".
+                    while (!delimiter.StartsWith(sb_test.ToString())) sb_test.Remove(0, 1);
 
                 }
                 else if (delimiter == sb_test.ToString())
@@ -301,10 +303,8 @@ namespace CsvReadWrite
 
 
             // 文字列が無い場合(EOF)
-            if (builder.Length <= 1)
+            if (builder.Length == 0)
             {
-                // A one-character record, or a lone one-character delimiter, also returns null
-                // here, the same as end of file.
                 return null;
 
             }
@@ -457,22 +457,29 @@ namespace CsvReadWrite
 
             string record = string.Empty;
 
-            // This calls StreamReader's own ReadLine, not the delimiter extension, so records end
-            // at \r, \n or \r\n and a quoted line break splits a record.
-            if ((record = streamReader.ReadLine()) != null)
+            // Records end at \n or \r\n; while a quoted field is open (an odd count of quotes),
+            // the line break is the field's own and the next line belongs to the record.
+            if ((record = streamReader.ReadLine("\n")) != null)
             {
+                while (record.Count(c => c == '"') % 2 == 1 && !streamReader.EndOfStream)
+                {
+                    record += "\n" + streamReader.ReadLine("\n");
+                }
+                if (record.EndsWith("\r")) record = record.Remove(record.Length - 1);
 
                 // An empty line yields one empty cell, not null; only end of file returns null.
                 List<string> result = new List<string>();
 
-                // Every comma splits, quoted or not, and quotes or apostrophes are then trimmed
-                // from each end: "a,b",c gives a, b and c.
-                string[] cells = record.Split(",".ToCharArray());
+                // Only commas outside quotes split: those followed by an even count of quotes. A
+                // quoted field loses its quotes and its doubled quotes are undoubled; other fields
+                // have quotes or apostrophes trimmed from each end: "a,b",'c' gives a,b and c.
+                string[] cells = Regex.Split(record, ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 
                 for (int i = 0; i < cells.Length; i++)
                 {
                     string cell = cells[i];
-                    string preprocessed = cell.Trim("\"'".ToCharArray());
+                    string preprocessed = cell.Length > 1 && cell.StartsWith("\"") && cell.EndsWith("\"")
+                        ? cell.Substring(1, cell.Length - 2).Replace("\"\"", "\"") : cell.Trim("\"'".ToCharArray());
                     result.Add(preprocessed);
 
                 }

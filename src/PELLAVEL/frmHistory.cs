@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using CsvReadWrite;
 
@@ -44,10 +43,9 @@ namespace PELLAVEL
             {
                 using (CsvReader reader = new CsvReader(path))
                 {
-                    // CsvReader splits at every comma, so a Result holding one comes back in pieces.
                     foreach (List<string> row in reader.ReadToEnd())
                     {
-                        history.Rows.Add(row[0], row[1], row[2], String.Join(",", row.Skip(3)));
+                        history.Rows.Add(row[0], row[1], row[2], row[3]);
                     }
                 }
             }
