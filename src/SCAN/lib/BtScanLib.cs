@@ -347,8 +347,10 @@ namespace SCAN.lib
 
 
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                logger.Log(e.ToString());
+                Disable();
             }
             #endregion
         }
