@@ -21,13 +21,13 @@ namespace SCAN.lib
         {
             Bt.LibDef.BT_BUZZER_PARAM param_Buzzer = new Bt.LibDef.BT_BUZZER_PARAM();
 
-            param_Buzzer.dwOn = (UInt32)(period);
-            param_Buzzer.dwOff = (UInt32)(period);
-            param_Buzzer.dwCount = (UInt32)(count);
-            param_Buzzer.bTone = (Byte)(2);
-            param_Buzzer.bVolume = (Byte)(3);
+            param_Buzzer.dwOn = period;
+            param_Buzzer.dwOff = period;
+            param_Buzzer.dwCount = count;
+            param_Buzzer.bTone = 2;
+            param_Buzzer.bVolume = 3;
 
-            Bt.SysLib.Device.btBuzzer((int)(1), param_Buzzer);
+            Bt.SysLib.Device.btBuzzer(1, param_Buzzer);
         }
         #endregion " buzzerOn "
 
@@ -41,11 +41,11 @@ namespace SCAN.lib
         {
             Bt.LibDef.BT_VIBRATOR_PARAM param_Vib = new Bt.LibDef.BT_VIBRATOR_PARAM();
 
-            param_Vib.dwOn = (UInt32)(period);
-            param_Vib.dwOff = (UInt32)(period);
-            param_Vib.dwCount = (UInt32)(count);
+            param_Vib.dwOn = period;
+            param_Vib.dwOff = period;
+            param_Vib.dwCount = count;
 
-            Bt.SysLib.Device.btVibrator((int)(1), param_Vib);
+            Bt.SysLib.Device.btVibrator(1, param_Vib);
         }
         #endregion " vibrateOn "
 
