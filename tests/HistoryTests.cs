@@ -36,9 +36,9 @@ namespace Tests
             Helpers.WriteSettings(1, "100");
             Helpers.PressKey(Helpers.LogIn("alice", "secret"), Keys.F1);
             frmPLCcommunication plc = Helpers.OpenForm<frmPLCcommunication>();
-            plc.Controls["tbxPassword"].Text = "ST-1,A";
+            plc.Controls["tbxSubTank"].Text = "ST-1,A";
             Helpers.Click(plc, "btnSend");
-            plc.Controls["tbxPassword"].Text = "ST-2";
+            plc.Controls["tbxSubTank"].Text = "ST-2";
             Helpers.Click(plc, "btnSend");
 
             Helpers.PressKey(plc, Keys.F1);

@@ -84,14 +84,14 @@ namespace Tests
             {
                 frmPLCcommunication form = OpenPlc(plc.Port);
 
-                form.Controls["tbxPassword"].Text = " AB1 ";
+                form.Controls["tbxSubTank"].Text = " AB1 ";
                 Helpers.Click(form, "btnSend");
-                form.Controls["tbxPassword"].Text = "AB12";
+                form.Controls["tbxSubTank"].Text = "AB12";
                 Helpers.PressKey(form, Keys.F4);
 
                 Assert.Equal(new[] { "WRS DM100.H 2 4142 3100\r", "WRS DM100.H 2 4142 3132\r" }, plc.Commands);
                 Assert.Equal(new[] { "AB1|OK", "AB12|OK" }, Sends(form));
-                Assert.True(form.Controls["tbxPassword"].Focused);
+                Assert.True(form.Controls["tbxSubTank"].Focused);
             }
         }
 
@@ -104,14 +104,14 @@ namespace Tests
                 string[] boxes = Helpers.ConfirmingMessageBoxes(() =>
                 {
                     form = OpenPlc(plc.Port);
-                    form.Controls["tbxPassword"].Text = "  ";
+                    form.Controls["tbxSubTank"].Text = "  ";
                     Helpers.Click(form, "btnSend");
                 });
 
                 Assert.Equal(new[] { "Please Input Sub-Tank" }, boxes);
                 Assert.Empty(plc.Commands);
                 Assert.Empty(Sends(form));
-                Assert.True(form.Controls["tbxPassword"].Focused);
+                Assert.True(form.Controls["tbxSubTank"].Focused);
             }
         }
 
@@ -121,7 +121,7 @@ namespace Tests
             using (FakePlc plc = new FakePlc("E1"))
             {
                 frmPLCcommunication form = OpenPlc(plc.Port);
-                form.Controls["tbxPassword"].Text = "X";
+                form.Controls["tbxSubTank"].Text = "X";
                 Helpers.Click(form, "btnSend");
 
                 Assert.Equal(new[] { "X|E1" }, Sends(form));
@@ -134,7 +134,7 @@ namespace Tests
             int port;
             using (FakePlc closed = new FakePlc("OK")) port = closed.Port;
             frmPLCcommunication form = OpenPlc(port);
-            form.Controls["tbxPassword"].Text = "X";
+            form.Controls["tbxSubTank"].Text = "X";
             Helpers.Click(form, "btnSend");
 
             string result = Sends(form).Single();
@@ -144,7 +144,7 @@ namespace Tests
 
             Helpers.PressKey(form, Keys.F2);
             Assert.Empty(Sends(form));
-            Assert.Equal("", form.Controls["tbxPassword"].Text);
+            Assert.Equal("", form.Controls["tbxSubTank"].Text);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace PELLAVEL
     {
         private Label label2;
         private Label label3;
-        private TextBox tbxPassword;
+        private TextBox tbxSubTank;
         private DataGrid dataGrid1;
         private Button btnMainmenu;
         private Button btnClear;
@@ -101,18 +101,18 @@ namespace PELLAVEL
 
         private void btnSend_Click(object sender, EventArgs e)
         {
-            string subTank = this.tbxPassword.Text.Trim();
+            string subTank = this.tbxSubTank.Text.Trim();
             if (subTank == String.Empty)
             {
                 MessageBox.Show("Please Input Sub-Tank");
-                this.tbxPassword.Focus();
+                this.tbxSubTank.Focus();
                 return;
             }
             string result = SendToPlc(subTank);
             DateTime now = DateTime.Now;
             string time = now.ToString("HH:mm:ss");
             sends.Rows.Add(time, subTank, result);
-            this.tbxPassword.Focus();
+            this.tbxSubTank.Focus();
 
             // CsvWriter always starts a new file, so the day's rows are read and written again.
             string path = frmHistory.HistoryPath(now);
@@ -134,7 +134,7 @@ namespace PELLAVEL
 
         private void btnClear_Click(object sender, EventArgs e)
         {
-            this.tbxPassword.Text = String.Empty;
+            this.tbxSubTank.Text = String.Empty;
             sends.Rows.Clear();
         }
         private void frmPLCcommunication_Load(object sender, EventArgs e)
@@ -180,7 +180,7 @@ namespace PELLAVEL
         {
             this.label2 = new Label();
             this.label3 = new Label();
-            this.tbxPassword = new TextBox();
+            this.tbxSubTank = new TextBox();
             this.dataGrid1 = new DataGrid();
             this.btnMainmenu = new Button();
             this.btnClear = new Button();
@@ -204,13 +204,13 @@ namespace PELLAVEL
             this.label3.Size = new Size(117, 34);
             this.label3.Text = "Sub-Tank :";
             // 
-            // tbxPassword
+            // tbxSubTank
             // 
-            this.tbxPassword.Font = new Font("Tahoma", 20F, FontStyle.Regular);
-            this.tbxPassword.Location = new Point(120, 95);
-            this.tbxPassword.Name = "tbxPassword";
-            this.tbxPassword.Size = new Size(339, 39);
-            this.tbxPassword.TabIndex = 12;
+            this.tbxSubTank.Font = new Font("Tahoma", 20F, FontStyle.Regular);
+            this.tbxSubTank.Location = new Point(120, 95);
+            this.tbxSubTank.Name = "tbxSubTank";
+            this.tbxSubTank.Size = new Size(339, 39);
+            this.tbxSubTank.TabIndex = 12;
             // 
             // dataGrid1
             // 
@@ -274,7 +274,7 @@ namespace PELLAVEL
             this.Controls.Add(this.btnClear);
             this.Controls.Add(this.btnMainmenu);
             this.Controls.Add(this.dataGrid1);
-            this.Controls.Add(this.tbxPassword);
+            this.Controls.Add(this.tbxSubTank);
             this.Controls.Add(this.label3);
             this.Controls.Add(this.label2);
             this.FormBorderStyle = FormBorderStyle.None;
