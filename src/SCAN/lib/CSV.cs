@@ -14,9 +14,9 @@ namespace SCAN.lib
         /// </summary>
         public static List<string> Parse(string line)
         {
-            bool Q = false;
-            bool Q1 = false;
-            List<string> L = new List<string>();
+            bool inQuotes = false;
+            bool quoteDoubled = false;
+            List<string> fields = new List<string>();
             StringBuilder sb = new StringBuilder();
 
             for (int i = 0; i < line.Length; i++)
@@ -26,28 +26,28 @@ namespace SCAN.lib
                 switch (ch)
                 {
                     case '"':
-                        if (!Q) Q = true;
+                        if (!inQuotes) inQuotes = true;
                         else
                         {
-                            if (!Q1)
+                            if (!quoteDoubled)
                             {
                                 if (i + 1 < line.Length && line[i + 1] == '"')
-                                    Q1 = true;
+                                    quoteDoubled = true;
                                 else
-                                    Q = false;
+                                    inQuotes = false;
                             }
                             else
                             {
                                 sb.Append(ch);
-                                Q1 = false;
+                                quoteDoubled = false;
                             }
                         }
                         break;
                     case ',':
-                        if (Q) sb.Append(ch);
+                        if (inQuotes) sb.Append(ch);
                         else
                         {
-                            L.Add(sb.ToString());
+                            fields.Add(sb.ToString());
                             sb.Length = 0;
                         }
                         break;
@@ -58,9 +58,9 @@ namespace SCAN.lib
             }
 
             // A trailing empty field is not added, so "a," yields one field.
-            if (sb.Length > 0) L.Add(sb.ToString());
+            if (sb.Length > 0) fields.Add(sb.ToString());
 
-            return L;
+            return fields;
         }
     }
 
