@@ -285,7 +285,7 @@ namespace SCAN.lib
             // session completion/error message
             string logs = "";
             byte[] byScanBuf; // Buffer
-            string SsanStr = ""; // Scan character string (UNICODE)
+            string ScanStr = ""; // Scan character string (UNICODE)
 
             int nScanDataBuff = 0; // Barcode string / number of bytes of character string
             ushort sSymbol = 0; // Symbols
@@ -323,14 +323,14 @@ namespace SCAN.lib
                         //
                         // Convert ASCII string to character string
                         //
-                        SsanStr = System.Text.Encoding.GetEncoding(932).GetString(byScanBuf, 0, nScanDataBuff);
+                        ScanStr = System.Text.Encoding.GetEncoding(932).GetString(byScanBuf, 0, nScanDataBuff);
 
                         //
                         // Output of acquisition result
                         //
                         logs = "Code length    :" + nScanDataBuff + "\r\n" +
                             "Symbol     :" + (sSymbol) + "\r\n" +
-                            "Code data :" + SsanStr + "\r\n";
+                            "Code data :" + ScanStr + "\r\n";
 
                     }
                 }
