@@ -28,7 +28,7 @@ namespace Tests
         private static string[] Values(frmSettings settings)
         {
             return new[] {
-                settings.light_combo.Checked.ToString(), settings.small_combo.Checked.ToString(), settings.ComboBox1.Text,
+                settings.light_check.Checked.ToString(), settings.small_check.Checked.ToString(), settings.ComboBox1.Text,
                 settings.iptext1.Text, settings.iptext2.Text, settings.iptext3.Text, settings.iptext4.Text,
                 settings.port_text.Text, settings.dm_text.Text };
         }
@@ -45,7 +45,7 @@ namespace Tests
         public void AnEdit_SurvivesLeavingAndOpeningSettingsAgain()
         {
             frmSettings settings = OpenSettings(Helpers.LogIn("alice", "secret"));
-            settings.light_combo.Checked = true;
+            settings.light_check.Checked = true;
             settings.ComboBox1.Text = "CR+LF";
             settings.iptext1.Text = "127";
             settings.iptext2.Text = "0";

@@ -45,8 +45,8 @@ namespace PELLAVEL
             using (CsvReader reader = new CsvReader(SettingsPath))
             {
                 List<string> row = reader.ReadRow();
-                this.light_combo.Checked = bool.Parse(row[0]);
-                this.small_combo.Checked = bool.Parse(row[1]);
+                this.light_check.Checked = bool.Parse(row[0]);
+                this.small_check.Checked = bool.Parse(row[1]);
                 this.ComboBox1.Text = row[2];
                 this.iptext1.Text = row[3];
                 this.iptext2.Text = row[4];
@@ -65,7 +65,7 @@ namespace PELLAVEL
             using (CsvWriter writer = new CsvWriter(SettingsPath))
             {
                 writer.WriteRow(new List<string> {
-                    this.light_combo.Checked.ToString(), this.small_combo.Checked.ToString(), this.ComboBox1.Text,
+                    this.light_check.Checked.ToString(), this.small_check.Checked.ToString(), this.ComboBox1.Text,
                     this.iptext1.Text, this.iptext2.Text, this.iptext3.Text, this.iptext4.Text,
                     this.port_text.Text, this.dm_text.Text });
             }
@@ -169,12 +169,12 @@ namespace PELLAVEL
         {
         }
 
-        private void small_combo_CheckStateChanged(object sender, EventArgs e)
+        private void small_check_CheckStateChanged(object sender, EventArgs e)
         {
 
         }
 
-        private void light_combo_CheckStateChanged(object sender, EventArgs e)
+        private void light_check_CheckStateChanged(object sender, EventArgs e)
         {
 
         }
@@ -199,8 +199,8 @@ namespace PELLAVEL
             this.ComboBox1 = new System.Windows.Forms.ComboBox();
             this.Label3 = new System.Windows.Forms.Label();
             this.Label2 = new System.Windows.Forms.Label();
-            this.small_combo = new System.Windows.Forms.CheckBox();
-            this.light_combo = new System.Windows.Forms.CheckBox();
+            this.small_check = new System.Windows.Forms.CheckBox();
+            this.light_check = new System.Windows.Forms.CheckBox();
             this.label4 = new System.Windows.Forms.Label();
             this.TextBox1 = new System.Windows.Forms.TextBox();
             this.host_label = new System.Windows.Forms.Label();
@@ -351,25 +351,25 @@ namespace PELLAVEL
             this.Label2.Text = "Read setting";
             this.Label2.TextAlign = System.Drawing.ContentAlignment.TopRight;
             // 
-            // small_combo
+            // small_check
             // 
-            this.small_combo.Font = new System.Drawing.Font("Tahoma", 15F, System.Drawing.FontStyle.Regular);
-            this.small_combo.Location = new System.Drawing.Point(192, 108);
-            this.small_combo.Name = "small_combo";
-            this.small_combo.Size = new System.Drawing.Size(245, 20);
-            this.small_combo.TabIndex = 136;
-            this.small_combo.TabStop = false;
-            this.small_combo.Text = "small size QR/DM";
+            this.small_check.Font = new System.Drawing.Font("Tahoma", 15F, System.Drawing.FontStyle.Regular);
+            this.small_check.Location = new System.Drawing.Point(192, 108);
+            this.small_check.Name = "small_check";
+            this.small_check.Size = new System.Drawing.Size(245, 20);
+            this.small_check.TabIndex = 136;
+            this.small_check.TabStop = false;
+            this.small_check.Text = "small size QR/DM";
             // 
-            // light_combo
+            // light_check
             // 
-            this.light_combo.Font = new System.Drawing.Font("Tahoma", 15F, System.Drawing.FontStyle.Regular);
-            this.light_combo.Location = new System.Drawing.Point(29, 108);
-            this.light_combo.Name = "light_combo";
-            this.light_combo.Size = new System.Drawing.Size(157, 20);
-            this.light_combo.TabIndex = 135;
-            this.light_combo.TabStop = false;
-            this.light_combo.Text = "illumination";
+            this.light_check.Font = new System.Drawing.Font("Tahoma", 15F, System.Drawing.FontStyle.Regular);
+            this.light_check.Location = new System.Drawing.Point(29, 108);
+            this.light_check.Name = "light_check";
+            this.light_check.Size = new System.Drawing.Size(157, 20);
+            this.light_check.TabIndex = 135;
+            this.light_check.TabStop = false;
+            this.light_check.Text = "illumination";
             // 
             // label4
             // 
@@ -479,8 +479,8 @@ namespace PELLAVEL
             this.Controls.Add(this.ComboBox1);
             this.Controls.Add(this.Label3);
             this.Controls.Add(this.Label2);
-            this.Controls.Add(this.small_combo);
-            this.Controls.Add(this.light_combo);
+            this.Controls.Add(this.small_check);
+            this.Controls.Add(this.light_check);
             this.Controls.Add(this.label4);
             this.Controls.Add(this.TextBox1);
             this.Controls.Add(this.host_label);
@@ -509,8 +509,8 @@ namespace PELLAVEL
         internal System.Windows.Forms.ComboBox ComboBox1;
         internal System.Windows.Forms.Label Label3;
         internal System.Windows.Forms.Label Label2;
-        internal System.Windows.Forms.CheckBox small_combo;
-        internal System.Windows.Forms.CheckBox light_combo;
+        internal System.Windows.Forms.CheckBox small_check;
+        internal System.Windows.Forms.CheckBox light_check;
         internal System.Windows.Forms.Label label4;
         internal System.Windows.Forms.TextBox TextBox1;
         internal System.Windows.Forms.Label host_label;
