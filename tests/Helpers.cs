@@ -19,7 +19,7 @@ namespace Tests
     {
         public static void SetUsers(params string[][] users)
         {
-            using (SqlConnection conn = new SqlConnection(Database.Instant.getConnectionString()))
+            using (SqlConnection conn = new SqlConnection(Database.Instance.getConnectionString()))
             {
                 conn.Open();
                 new SqlCommand("DELETE FROM UserLogin", conn).ExecuteNonQuery();

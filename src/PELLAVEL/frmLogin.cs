@@ -53,7 +53,7 @@ namespace PELLAVEL
         private void InitialDataControl()
         {
             // Names are trimmed before display, so login compares against the trimmed name below.
-            DataTable dt = GetAccess.Instant.getAllUser();
+            DataTable dt = GetAccess.Instance.getAllUser();
 
             if (dt.Rows.Count > 0)
             {
@@ -194,7 +194,7 @@ namespace PELLAVEL
                 return;
             }
 
-            DataTable dt = GetAccess.Instant.getUserPass(this.cbUserName.Text.Trim(), this.tbxPassword.Text.Trim());
+            DataTable dt = GetAccess.Instance.getUserPass(this.cbUserName.Text.Trim(), this.tbxPassword.Text.Trim());
 
             // Any returned row counts as success; the name comes from the first row, not from the
             // combo box.

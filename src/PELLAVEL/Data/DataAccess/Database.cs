@@ -5,9 +5,9 @@ namespace PELLAVEL.Data.DataAccess
     public class Database
     {
         /// <summary>
-        /// Each read of Instant builds a new Database; nothing is cached.
+        /// Each read of Instance builds a new Database; nothing is cached.
         /// </summary>
-        public static Database Instant { get { return new Database(); } }
+        public static Database Instance { get { return new Database(); } }
         public string getConnectionString()
         {
             return ConfigurationManager.ConnectionStrings["NMBDB"].ConnectionString;

@@ -7,7 +7,7 @@ namespace PELLAVEL.Data.DataAccess
 {
     public class GetAccess
     {
-        public static GetAccess Instant
+        public static GetAccess Instance
         {
             get { return new GetAccess(); }
         }
@@ -18,7 +18,7 @@ namespace PELLAVEL.Data.DataAccess
             SqlCommand cmd = new SqlCommand();
             DataTable dt = new DataTable();
 
-            conn.ConnectionString = Database.Instant.getConnectionString();
+            conn.ConnectionString = Database.Instance.getConnectionString();
 
             using (SqlDataAdapter ada = new SqlDataAdapter())
             {
@@ -48,7 +48,7 @@ namespace PELLAVEL.Data.DataAccess
             SqlCommand cmd = new SqlCommand();
             DataTable dt = new DataTable();
 
-            conn.ConnectionString = Database.Instant.getConnectionString();
+            conn.ConnectionString = Database.Instance.getConnectionString();
 
             using (SqlDataAdapter ada = new SqlDataAdapter())
             {

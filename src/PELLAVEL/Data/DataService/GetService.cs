@@ -6,8 +6,8 @@ namespace PELLAVEL.Data.DataService
     public class GetService
     {
         /// <summary>
-        /// Each read of Instant builds a new GetService; nothing is cached.
+        /// Each read of Instance builds a new GetService; nothing is cached.
         /// </summary>
-        public static GetService Instant { get { return new GetService(); } }
+        public static GetService Instance { get { return new GetService(); } }
     }
 }
