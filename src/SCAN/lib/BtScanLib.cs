@@ -118,7 +118,7 @@ namespace SCAN.lib
 
             int i_BtScanGetResultCount = 0;
             byte[] byScanBuf; // Buffer
-            int i_dtsz_BtScanGetString = 0;
+            int i_dtsz_BtScanGetDataSize = 0;
             BT_SCAN_REPORT list = new BT_SCAN_REPORT();
             BT_SCAN_QR_REPORT qr_list = new BT_SCAN_QR_REPORT();
 
@@ -144,17 +144,17 @@ namespace SCAN.lib
                         //
                         // Get data size
                         //
-                        i_dtsz_BtScanGetString = Bt.ScanLib.Control.btScanGetDataSize(i);
-                        if (0 >= i_dtsz_BtScanGetString)
+                        i_dtsz_BtScanGetDataSize = Bt.ScanLib.Control.btScanGetDataSize(i);
+                        if (0 >= i_dtsz_BtScanGetDataSize)
                         {
-                            logs = "btScanGetDataSize error ret[" + i_dtsz_BtScanGetString + "]";
+                            logs = "btScanGetDataSize error ret[" + i_dtsz_BtScanGetDataSize + "]";
                             logger.Log(logs);
                             break;
                         }
 
                         // Sized from btScanGetDataSize, so the buffer holds exactly one result and
                         // is decoded as ASCII below.
-                        byScanBuf = new byte[i_dtsz_BtScanGetString];
+                        byScanBuf = new byte[i_dtsz_BtScanGetDataSize];
 
                         // Get the read result
                         list = new BT_SCAN_REPORT();
@@ -217,7 +217,7 @@ namespace SCAN.lib
                         else
                         {
                             String s = System.Text.Encoding.ASCII.GetString(byScanBuf, 0, byScanBuf.Length);
-                            logs = "Data size:" + (i_dtsz_BtScanGetString) + "\r\n" +
+                            logs = "Data size:" + (i_dtsz_BtScanGetDataSize) + "\r\n" +
                                 "[Report] \r\n" +
                                 "Number of digits:" + (list.keta) + "\r\n" +
                                 "result:" + s + "\r\n" +
